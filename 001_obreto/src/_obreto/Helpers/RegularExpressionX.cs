@@ -1,0 +1,29 @@
+using System.Text.RegularExpressions;
+
+namespace _obreto.Helpers
+{
+    public class RegularExpressionX
+    {
+        public static bool IsMatch(string sourceText, string regularExpressionPattern)
+        {
+            if (string.IsNullOrEmpty(sourceText))
+            {
+                return false;
+            }
+
+            var isMatch = Regex.IsMatch(sourceText, regularExpressionPattern, RegexOptions.IgnoreCase);
+
+            return isMatch;
+        }
+
+        public static MatchCollection Matches(string sourceText, string regularExpressionPattern)
+        {
+            if (string.IsNullOrEmpty(sourceText))
+            {
+                return null;
+            }
+
+            return Regex.Matches(sourceText, regularExpressionPattern, RegexOptions.IgnoreCase);
+        }
+    }
+}
