@@ -369,6 +369,21 @@ namespace _obreto.Helpers
         }
 
         /// <summary>
+        /// Each of red, green and blue becomes the pixel's luminance: 0.3 R + 0.59 G + 0.11 B.
+        /// </summary>
+        public static ColorMatrix CreateGrayscaleColorMatrix()
+        {
+            return new ColorMatrix(new float[][]
+            {
+                new float[] { 0.3f, 0.3f, 0.3f, 0, 0 },
+                new float[] { 0.59f, 0.59f, 0.59f, 0, 0 },
+                new float[] { 0.11f, 0.11f, 0.11f, 0, 0 },
+                new float[] { 0, 0, 0, 1, 0 },
+                new float[] { 0, 0, 0, 0, 1 }
+            });
+        }
+
+        /// <summary>
         /// http://stackoverflow.com/questions/696084/write-a-text-outline-when-drawing-text
         /// </summary>
         /// <param name="image"></param>

@@ -1,0 +1,7 @@
+namespace _obreto.Helpers
+{
+    public static class FontConstants
+    {
+        public const string Arial = "Arial";
+    }
+}
