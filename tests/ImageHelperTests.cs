@@ -53,6 +53,8 @@ namespace Security.Tests
                 AssertGray(result.GetPixel(20, 30));
             }
             Assert.Equal("image/jpeg", ImageHelper.GetEncoder(ImageFormat.Jpeg).MimeType);
+            // Icon can be decoded but not encoded.
+            Assert.Null(ImageHelper.GetEncoder(ImageFormat.Icon));
         }
 
         [Fact]
@@ -80,7 +82,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void AddWatermarkWithTextOutline_DrawsTextWithOutline()
+        public void AddWatermarkWithTextOutline_DrawsWatermarkColourOverOutline_AndFitsTinyImages()
         {
             using (var image = Filled(600, 600, Color.Gray))
             {
@@ -95,8 +97,14 @@ namespace Security.Tests
                         if (pixel.R < 25 && pixel.G < 25 && pixel.B < 25) black++;
                     }
 
+                // The text (white) lies on top of its thin outline (black).
                 Assert.True(black > 0, "no outline drawn");
-                Assert.True(white > 0, "no text drawn");
+                Assert.True(white > black, $"white {white} is not more than black {black}");
+            }
+
+            using (var tiny = Filled(10, 10, Color.Gray))
+            {
+                ImageHelper.AddWatermarkWithTextOutline(tiny, "X");
             }
         }
 

@@ -23,6 +23,14 @@ namespace _obreto.Helpers
             // Builds a 256-entry dark/light hash from a 16x16 reduction of the bitmap. It also
             // returns the bitmap's size and a 100x100 thumbnail.
             List<bool> bitArray = new List<bool>();
+            if (bitmapSource == null)
+            {
+                bitmapImage = new BitmapImage();
+                imageWidth = 0;
+                imageHeight = 0;
+                return bitArray;
+            }
+
             imageHeight = bitmapSource.Height;
             imageWidth = bitmapSource.Width;
             bitmapImage = CreateThumbnail(bitmapSource, 100, 100);
@@ -33,8 +41,6 @@ namespace _obreto.Helpers
 
             try
             {
-                if(bitmapSource == null) { return new List<bool>(); }
-
                 //One bit per pixel of the small bitmap, this is our hash, we can use math on this to determine similarity
                 for (int y = 0; y < shrinkBitmap.Height; y++ )
                     for (int x = 0; x < shrinkBitmap.Width; x++ )
@@ -73,15 +79,15 @@ namespace _obreto.Helpers
                 var encoder = new BmpBitmapEncoder();
                 encoder.Frames.Add(source.Frames[0]);
 
-                var bitmapFrame = encoder.Frames[0];
+                // Converted to 24bpp BGR, the byte layout of GDI+'s Format24bppRgb.
+                var bitmapFrame = new FormatConvertedBitmap(encoder.Frames[0], System.Windows.Media.PixelFormats.Bgr24, null, 0);
                 int width = bitmapFrame.PixelWidth;
                 int height = bitmapFrame.PixelHeight;
                 imageWidth = width;
                 imageHeight = height;
-                // Row size in bytes is the width times whole bytes per pixel, rounded up. For
-                // example, a 32 bpp frame 100 pixels wide gives (32 + 7) / 8 = 4 bytes, so the
-                // stride is 400.
-                var stride = width * ((bitmapFrame.Format.BitsPerPixel + 7)/8);
+                // Row size in bytes is GDI+'s: the row's bits rounded up to whole 4-byte words. For
+                // example, a 24 bpp frame 101 pixels wide gives 303 bytes, so the stride is 304.
+                var stride = (width * bitmapFrame.Format.BitsPerPixel + 31) / 32 * 4;
                 var bits = new byte[height*stride];
                 bitmapFrame.CopyPixels(bits, stride, 0);
 
@@ -355,8 +361,8 @@ namespace _obreto.Helpers
         /// <returns></returns>
         public static ImageCodecInfo GetEncoder(ImageFormat format)
         {
-            // Matches on the codec's FormatID and returns null when no codec has that format.
-            ImageCodecInfo[] codecs = ImageCodecInfo.GetImageDecoders();
+            // Matches on the encoder's FormatID and returns null when no encoder has that format.
+            ImageCodecInfo[] codecs = ImageCodecInfo.GetImageEncoders();
 
             for (int i = 0; i < codecs.Length; i++)
             {
@@ -393,9 +399,9 @@ namespace _obreto.Helpers
             PointF startingPoint;
             using (var graphics = Graphics.FromImage(image))
             {
-                // Integer division: a 500x300 image gives min(41, 25) = 25 pixels. An image under
-                // 12 pixels on a side gives size 0, which Font rejects.
-                float fontSize = Math.Min(image.Width / 12, image.Height / 12);
+                // A twelfth of the shorter side: a 500x300 image gives 25 pixels, a 10x10 image
+                // 0.83 pixels.
+                float fontSize = Math.Min(image.Width / 12f, image.Height / 12f);
                 var font = new Font(FontConstants.Arial, fontSize, FontStyle.Regular, GraphicsUnit.Pixel);
 
                 Pixel watermarkColor = Color.White;
@@ -422,13 +428,11 @@ namespace _obreto.Helpers
 
                 // Outline drawn at each diagonal offset, then the text itself on top
                 const float outlineOffset = 1;
-                graphics.DrawString(watermarkText, font, transparentBrush, startingPoint.X - outlineOffset, startingPoint.Y - outlineOffset);
-                graphics.DrawString(watermarkText, font, transparentBrush, startingPoint.X + outlineOffset, startingPoint.Y + outlineOffset);
-                graphics.DrawString(watermarkText, font, transparentBrush, startingPoint.X - outlineOffset, startingPoint.Y + outlineOffset);
-                graphics.DrawString(watermarkText, font, transparentBrush, startingPoint.X + outlineOffset, startingPoint.Y - outlineOffset);
-                // The four offset copies use the white brush and this final pass uses the black
-                // one, so the top layer is black over a white edge.
-                graphics.DrawString(watermarkText, font, outlineBrush, startingPoint);
+                graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X - outlineOffset, startingPoint.Y - outlineOffset);
+                graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X + outlineOffset, startingPoint.Y + outlineOffset);
+                graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X - outlineOffset, startingPoint.Y + outlineOffset);
+                graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X + outlineOffset, startingPoint.Y - outlineOffset);
+                graphics.DrawString(watermarkText, font, transparentBrush, startingPoint);
             }
         }
     }
