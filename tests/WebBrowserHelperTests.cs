@@ -11,6 +11,7 @@ namespace Security.Tests
     public class WebBrowserHelperTests
     {
         private const string EmulationKey = @"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION";
+        private const string FeatureControlKey = @"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\";
         private const string ExportFolderKey = @"Software\Microsoft\Windows\CurrentVersion\Internet Settings\ZoneMap\C:";
 
         [Fact]
@@ -25,17 +26,21 @@ namespace Security.Tests
                 WebBrowserHelper.SetInternetExplorerDownloadSettings();
                 WebBrowserHelper.AddLocalFilePathAsTrustedSite();
 
-                Assert.Equal(11000, Registry.GetValue(@"HKEY_CURRENT_USER\" + EmulationKey, "FEATURE_BROWSER_EMULATION", null));
+                var appName = Path.GetFileName(AppDomain.CurrentDomain.FriendlyName);
+                Assert.Equal(11000, Registry.GetValue(@"HKEY_CURRENT_USER\" + EmulationKey, appName, null));
+                Assert.Equal(0, Registry.GetValue(@"HKEY_CURRENT_USER\" + FeatureControlKey + "FEATURE_ZONE_ELEVATION", appName, null));
                 Assert.Equal(1, Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Internet Explorer", "Save_File", null));
                 Assert.Equal(0, Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Internet Explorer\Download", "Check_Associations", null));
                 using (var key = Registry.CurrentUser.OpenSubKey(ExportFolderKey + @"\Cases\Exports"))
                 {
-                    Assert.NotNull(key);
+                    Assert.Equal(2, key.GetValue("file"));
                 }
             }
             finally
             {
                 Registry.CurrentUser.DeleteSubKeyTree(EmulationKey, false);
+                Registry.CurrentUser.DeleteSubKeyTree(FeatureControlKey + "FEATURE_ZONE_ELEVATION", false);
+                Registry.CurrentUser.DeleteSubKeyTree(FeatureControlKey + "FEATURE_GPU_RENDERING", false);
                 Registry.CurrentUser.DeleteSubKeyTree(ExportFolderKey, false);
                 SelectedCaseViewModel.PstFileExportPath = null;
             }

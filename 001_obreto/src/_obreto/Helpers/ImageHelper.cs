@@ -179,6 +179,8 @@ namespace _obreto.Helpers
             BitmapFrame image = BitmapFrame.Create(bmp);
             encoder.Frames.Add(image);
             encoder.Save(memoryStream);
+            // Rewinds to the start so the BitmapImage reads the PNG from its first byte.
+            memoryStream.Seek(0, SeekOrigin.Begin);
 
             bi.BeginInit();
 
@@ -206,14 +208,14 @@ namespace _obreto.Helpers
         {
             if (interopBitmap == null) { return null; }
 
-            // The target is always 24bpp RGB. Bytes are copied as they are, so the interop
-            // bitmap's pixel layout is taken to match it.
+            // The target is always 24bpp RGB, so the interop bitmap's pixels, whatever their
+            // format, are converted to 24bpp BGR, the byte layout of Format24bppRgb.
             Bitmap bitmapTemp = new Bitmap(interopBitmap.PixelWidth, interopBitmap.PixelHeight, PixelFormat.Format24bppRgb);
             var btmapData = bitmapTemp.LockBits(new Rectangle(0, 0, bitmapTemp.Width, bitmapTemp.Height), ImageLockMode.WriteOnly, bitmapTemp.PixelFormat);
             try
             {
                 // get pixels from interopbitmap and put them in the bitmapdata pixels
-                interopBitmap.CopyPixels(
+                new FormatConvertedBitmap(interopBitmap, System.Windows.Media.PixelFormats.Bgr24, null, 0).CopyPixels(
                     System.Windows.Int32Rect.Empty,
                     btmapData.Scan0,
                     btmapData.Height * btmapData.Stride,
@@ -283,6 +285,7 @@ namespace _obreto.Helpers
                             // The whole source, in pixels, is scaled into the destination
                             // rectangle with the grayscale matrix applied.
                             g.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
+                            attributes.Dispose();
                         }
                         else
                         {
@@ -333,6 +336,7 @@ namespace _obreto.Helpers
                         ImageAttributes attributes = new ImageAttributes();
                         attributes.SetColorMatrix(colorMatrix);
                         g.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
+                        attributes.Dispose();
                     }
                     else
                     {
@@ -419,6 +423,7 @@ namespace _obreto.Helpers
                     // 400-wide image, with the height fitting, gives a factor of about 0.667, so
                     // 33 px becomes 22 px. The refit font is Bold.
                     fontSize = (Math.Min(image.Width / stringSize.Width, image.Height / stringSize.Height)) * fontSize;
+                    font.Dispose();
                     font = new Font(FontConstants.Arial, fontSize, FontStyle.Bold, GraphicsUnit.Pixel);
                     stringSize = graphics.MeasureString(watermarkText, font);
                 }
@@ -433,6 +438,9 @@ namespace _obreto.Helpers
                 graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X - outlineOffset, startingPoint.Y + outlineOffset);
                 graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X + outlineOffset, startingPoint.Y - outlineOffset);
                 graphics.DrawString(watermarkText, font, transparentBrush, startingPoint);
+                font.Dispose();
+                transparentBrush.Dispose();
+                outlineBrush.Dispose();
             }
         }
     }

@@ -18,7 +18,7 @@ namespace _obreto.Helpers
             {
                 var uninstall = false;
                 var appName = Path.GetFileName(AppDomain.CurrentDomain.FriendlyName);
-                var featureKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true);
+                var featureKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION");
                 try
                 {
                     if (!uninstall)
@@ -26,9 +26,9 @@ namespace _obreto.Helpers
                         dynamic value = featureKey.GetValue(appName);
                         if (value == null)
                         {
-                            featureKey.SetValue("FEATURE_ZONE_ELEVATION", 0, RegistryValueKind.DWord);
-                            featureKey.SetValue("FEATURE_BROWSER_EMULATION", 11000, RegistryValueKind.DWord);
-                            featureKey.SetValue("FEATURE_GPU_RENDERING", 0, RegistryValueKind.DWord);
+                            Registry.SetValue("HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_ZONE_ELEVATION", appName, 0, RegistryValueKind.DWord);
+                            featureKey.SetValue(appName, 11000, RegistryValueKind.DWord);
+                            Registry.SetValue("HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_GPU_RENDERING", appName, 0, RegistryValueKind.DWord);
                         }
                     }
                     else
@@ -122,7 +122,9 @@ namespace _obreto.Helpers
                 {
                     if (registryKey != null)
                     {
-                        var zoneKey = registryKey.CreateSubKey(filePath);
+                        // 2 is the Trusted sites zone, for the file protocol.
+                        using (var zoneKey = registryKey.CreateSubKey(filePath))
+                            zoneKey.SetValue("file", 2, RegistryValueKind.DWord);
                     }
                 }
             }
