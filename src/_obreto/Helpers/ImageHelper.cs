@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
-using Pixel = System.Drawing.Color;
 
 namespace _obreto.Helpers
 {
@@ -408,8 +407,8 @@ namespace _obreto.Helpers
                 float fontSize = Math.Min(image.Width / 12f, image.Height / 12f);
                 var font = new Font(FontConstants.Arial, fontSize, FontStyle.Regular, GraphicsUnit.Pixel);
 
-                Pixel watermarkColor = Color.White;
-                Pixel watermarkOutlineColor = Color.Black;
+                Color watermarkColor = Color.White;
+                Color watermarkOutlineColor = Color.Black;
 
                 Brush transparentBrush = new SolidBrush(watermarkColor);
                 Brush outlineBrush = new SolidBrush(watermarkOutlineColor);
