@@ -210,21 +210,21 @@ namespace _obreto.Helpers
             // The target is always 24bpp RGB, so the interop bitmap's pixels, whatever their
             // format, are converted to 24bpp BGR, the byte layout of Format24bppRgb.
             Bitmap bitmapTemp = new Bitmap(interopBitmap.PixelWidth, interopBitmap.PixelHeight, PixelFormat.Format24bppRgb);
-            var btmapData = bitmapTemp.LockBits(new Rectangle(0, 0, bitmapTemp.Width, bitmapTemp.Height), ImageLockMode.WriteOnly, bitmapTemp.PixelFormat);
+            var bitmapData = bitmapTemp.LockBits(new Rectangle(0, 0, bitmapTemp.Width, bitmapTemp.Height), ImageLockMode.WriteOnly, bitmapTemp.PixelFormat);
             try
             {
                 // get pixels from interopbitmap and put them in the bitmapdata pixels
                 new FormatConvertedBitmap(interopBitmap, System.Windows.Media.PixelFormats.Bgr24, null, 0).CopyPixels(
                     System.Windows.Int32Rect.Empty,
-                    btmapData.Scan0,
-                    btmapData.Height * btmapData.Stride,
-                    btmapData.Stride);
+                    bitmapData.Scan0,
+                    bitmapData.Height * bitmapData.Stride,
+                    bitmapData.Stride);
             }
             finally
             {
                 // Unlocking in finally means the bitmap is never left locked if the copy throws.
                 // The caller owns and disposes the returned bitmap.
-                bitmapTemp.UnlockBits(btmapData);
+                bitmapTemp.UnlockBits(bitmapData);
             }
 
             return bitmapTemp;
@@ -410,7 +410,7 @@ namespace _obreto.Helpers
                 Color watermarkColor = Color.White;
                 Color watermarkOutlineColor = Color.Black;
 
-                Brush transparentBrush = new SolidBrush(watermarkColor);
+                Brush watermarkBrush = new SolidBrush(watermarkColor);
                 Brush outlineBrush = new SolidBrush(watermarkOutlineColor);
 
                 var stringSize = graphics.MeasureString(watermarkText, font);
@@ -436,9 +436,9 @@ namespace _obreto.Helpers
                 graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X + outlineOffset, startingPoint.Y + outlineOffset);
                 graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X - outlineOffset, startingPoint.Y + outlineOffset);
                 graphics.DrawString(watermarkText, font, outlineBrush, startingPoint.X + outlineOffset, startingPoint.Y - outlineOffset);
-                graphics.DrawString(watermarkText, font, transparentBrush, startingPoint);
+                graphics.DrawString(watermarkText, font, watermarkBrush, startingPoint);
                 font.Dispose();
-                transparentBrush.Dispose();
+                watermarkBrush.Dispose();
                 outlineBrush.Dispose();
             }
         }

@@ -56,9 +56,9 @@ namespace _obreto.Helpers
                 using (ICryptoTransform cryptoTransform = encryptor.CreateDecryptor(encryptor.Key, encryptor.IV))
                 using (MemoryStream memStream = new MemoryStream(System.Convert.FromBase64String(cipherText)))
                 using (CryptoStream cryStream = new CryptoStream(memStream, cryptoTransform, CryptoStreamMode.Read))
-                using (StreamReader sw = new StreamReader(cryStream))
+                using (StreamReader sr = new StreamReader(cryStream))
                 {
-                    return sw.ReadToEnd();
+                    return sr.ReadToEnd();
                 }
             }
         }
