@@ -100,13 +100,10 @@ namespace _obreto.Helpers
                 Marshal.Copy(bits, 0, bitmapData.Scan0, bits.Length);
                 bitmapSource.UnlockBits(bitmapData);
 
-                BitmapImage bitmapImageConvert = CreateThumbnail(bitmapSource, 100, 100);
-
                 // Overwrites all three out values with the same size and a fresh 100x100 thumbnail
                 // taken from the copied bitmap.
-                var hash = GetBitmapHashByConverting16x16(bitmapSource, out bitmapImage,
+                return GetBitmapHashByConverting16x16(bitmapSource, out bitmapImage,
                     out imageWidth, out imageHeight);
-                return hash;
             }
             catch (Exception)
             {
@@ -138,8 +135,7 @@ namespace _obreto.Helpers
                     bmp.Save(memoryStream, ImageFormat.Png);
 
                     // Rewinds to the start so the BitmapImage reads the PNG from its first byte.
-                    // Seek returns the new position, 0.
-                    long noOfMyBytes = memoryStream.Seek(0, SeekOrigin.Begin);
+                    memoryStream.Seek(0, SeekOrigin.Begin);
 
                     //startup new BitmapImage for export
                     BitmapImage bi = new BitmapImage();
@@ -170,12 +166,11 @@ namespace _obreto.Helpers
             // A null input gives an empty BitmapImage rather than null.
             if (bitmapImage == null) return new BitmapImage();
 
-            var bmp = bitmapImage;
             BitmapImage bi = new BitmapImage();
             //encoder can convert bitmapImage to a stream.
             var encoder = new PngBitmapEncoder();
             MemoryStream memoryStream = new MemoryStream();
-            BitmapFrame image = BitmapFrame.Create(bmp);
+            BitmapFrame image = BitmapFrame.Create(bitmapImage);
             encoder.Frames.Add(image);
             encoder.Save(memoryStream);
             // Rewinds to the start so the BitmapImage reads the PNG from its first byte.

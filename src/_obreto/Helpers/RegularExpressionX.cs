@@ -11,9 +11,7 @@ namespace _obreto.Helpers
                 return false;
             }
 
-            var isMatch = Regex.IsMatch(sourceText, regularExpressionPattern, RegexOptions.IgnoreCase);
-
-            return isMatch;
+            return Regex.IsMatch(sourceText, regularExpressionPattern, RegexOptions.IgnoreCase);
         }
 
         public static MatchCollection Matches(string sourceText, string regularExpressionPattern)
