@@ -23,7 +23,7 @@ namespace _obreto.Helpers
                 {
                     if (!uninstall)
                     {
-                        dynamic value = featureKey.GetValue(appName);
+                        var value = featureKey.GetValue(appName);
                         if (value == null)
                         {
                             Registry.SetValue("HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_ZONE_ELEVATION", appName, 0, RegistryValueKind.DWord);
